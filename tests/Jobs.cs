@@ -38,7 +38,11 @@ public class Jobs
 	}
 
 	static void Near (Vector3 expected, Vector3 actual, float within = 0.01f) => Assert.True(Vector3.Distance(expected, actual) < within, $"{expected} != {actual}");
-	static void Near (Rect expected, Rect actual) => Near(new Vector3(expected.x, expected.y, expected.width - expected.height), new Vector3(actual.x, actual.y, actual.width - actual.height));
+	static void Near (Rect expected, Rect actual)
+	{
+		Near(new Vector3(expected.x, expected.y, 0), new Vector3(actual.x, actual.y, 0));
+		Near(new Vector3(expected.width, expected.height, 0), new Vector3(actual.width, actual.height, 0));
+	}
 	string State => player.GetComponent<Player>().currentState.ToString();
 	Animator Model => player.Find("Model").GetComponent<Animator>();
 	int Count (string text) => output.ToString().Split(text).Length - 1;
