@@ -127,14 +127,19 @@ namespace UnityEngine
 		public bool isTrigger;
 		internal Vector3 Min => transform.position + center - size / 2;
 		internal Vector3 Max => transform.position + center + size / 2;
-		internal bool Overlaps (Collider c) => Enumerable.Range(0, 3).All(i => Min[i] < c.Max[i] && c.Min[i] < Max[i]);
+		internal bool Overlaps (Collider c)
+		{
+			Vector3 min = Min, max = Max, otherMin = c.Min, otherMax = c.Max;
+			return Enumerable.Range(0, 3).All(i => min[i] < otherMax[i] && otherMin[i] < max[i]);
+		}
 
 		public bool Raycast (Ray ray, out RaycastHit hit, float maxDistance)
 		{
 			float near = 0, far = maxDistance;
+			Vector3 min = Min, max = Max;
 			for(int i = 0; i < 3 && near <= far; i++)
 			{
-				float a = (Min[i] - ray.origin[i]) / ray.direction[i], b = (Max[i] - ray.origin[i]) / ray.direction[i];
+				float a = (min[i] - ray.origin[i]) / ray.direction[i], b = (max[i] - ray.origin[i]) / ray.direction[i];
 				if(float.IsNaN(a) || float.IsNaN(b))
 				{
 					return Fail(out hit);
@@ -170,18 +175,19 @@ namespace UnityEngine
 			collisionFlags = CollisionFlags.None;
 			foreach(Collider b in Host.Parts().OfType<Collider>().Where(b => !b.isTrigger && b.transform.root != transform.root))
 			{
-				if(to.x < b.Min.x || to.x > b.Max.x || to.z < b.Min.z || to.z > b.Max.z)
+				Vector3 min = b.Min, max = b.Max;
+				if(to.x < min.x || to.x > max.x || to.z < min.z || to.z > max.z)
 				{
 					continue;
 				}
-				if(motion.y <= 0 && from.y >= b.Max.y - 1e-3f && to.y <= b.Max.y)
+				if(motion.y <= 0 && from.y >= max.y - 1e-3f && to.y <= max.y)
 				{
-					to.y = b.Max.y;
+					to.y = max.y;
 					collisionFlags |= CollisionFlags.Below;
 				}
-				if(motion.y > 0 && from.y + 2 <= b.Min.y + 1e-3f && to.y + 2 >= b.Min.y)
+				if(motion.y > 0 && from.y + 2 <= min.y + 1e-3f && to.y + 2 >= min.y)
 				{
-					to.y = b.Min.y - 2;
+					to.y = min.y - 2;
 					collisionFlags |= CollisionFlags.Above;
 				}
 			}
