@@ -279,7 +279,7 @@ public class Player : SuperStateMachine
 		clamped = false;
 		// Uses squared speed: full walk gives 1.2, sneaking gives 0.16² × 1.2 ≈ 0.03. Air steering
 		// therefore follows ground speed.
-		airSpeed = moveDirection.sqrMagnitude * airSpeedMulti;
+		airSpeed = (new Vector3(moveDirection.x, 0f, moveDirection.z)).sqrMagnitude * airSpeedMulti;
 		moveDirection.x *= airSpeedMulti;
 		// Entering without a jump press, for example walking off an edge, still starts with y =
 		// jumpShort. Only a press seen this frame gives jumpSpeed and the sound.

@@ -53,6 +53,7 @@ public class PlayerCamera : MonoBehaviour
 		myCamera = Camera.main.transform;
 		playerDir = transform.Find("Player Direction");
 		rotMove = transform.eulerAngles;
+		rotMove.x = Mathf.DeltaAngle(0f, rotMove.x);
 	}
 
 
@@ -259,7 +260,8 @@ public class PlayerCamera : MonoBehaviour
 		}
 
 		// rotMove is synced so free rotation resumes from the snapped view instead of jumping
-		// back.
+		// back. Pitch is read as -180..180, so a small negative pitch is not clamped to 60.
 		rotMove = transform.eulerAngles;
+		rotMove.x = Mathf.DeltaAngle(0f, rotMove.x);
 	}
 }

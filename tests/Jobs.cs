@@ -124,12 +124,17 @@ public class Jobs
 	[Fact]
 	public void JumpRisesFallsAndLands ()
 	{
+		Run(1);
 		Host.Key("Jump", true);
 		Run(1);
 		Assert.Equal("Airborne", State);
 		Assert.Equal(1, Count("Player plays jump at volume 1.00"));
+		// A standing jump has no ground speed for air steering to follow.
+		Host.Axis("Horizontal", 1);
 		Run(56);
 		Assert.Equal("Land", State);
+		Assert.Equal(0, player.position.x);
+		Host.Axis("Horizontal", 0);
 		Assert.False(Model.GetBool("landed"));
 		Run(60);
 		Assert.Equal("Idle", State);
@@ -215,6 +220,13 @@ public class Jobs
 		Host.Mouse(1, 360);
 		Run(10);
 		Assert.InRange(rig.eulerAngles.y, 30, 50);
+		// A snap to a player tilted 1 degree ends just under level, not at the pitch limit.
+		player.eulerAngles = new Vector3(-1, 90, 0);
+		Host.Mouse(640, 360);
+		Press("Camera Snap");
+		Run(20);
+		Assert.Equal(359, rig.eulerAngles.x, 0.01f);
+		Assert.Equal(-12.85f, Camera.main.transform.localPosition.z, 0.01f);
 	}
 
 	[Fact]

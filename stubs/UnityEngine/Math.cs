@@ -101,6 +101,8 @@ namespace UnityEngine
 		public static float Abs (float f) => MathF.Abs(f);
 		public static float Atan2 (float y, float x) => MathF.Atan2(y, x);
 		public static float Clamp (float value, float min, float max) => value < min ? min : value > max ? max : value;
+		// The signed angle from current to target, in -180..180.
+		public static float DeltaAngle (float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
 	}
 
 	public record struct Rect(float x, float y, float width, float height)
