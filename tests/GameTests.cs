@@ -7,12 +7,12 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test builds the example's scene and drives frames through the stand-in engine.
-public class Jobs
+public class GameTests
 {
 	StringWriter output = new();
 	Transform player, rig;
 
-	public Jobs ()
+	public GameTests ()
 	{
 		Host.Clear();
 		Console.SetOut(output);
