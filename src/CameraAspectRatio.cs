@@ -104,7 +104,7 @@ public class CameraAspectRatio : MonoBehaviour
 		yield return null;
 
 		float targetAspect = aspRatio.x / aspRatio.y;
-		float windowaspect = (float)Screen.width / (float)Screen.height;
+		float windowaspect = (float)Screen.width / Screen.height;
 		float scaleHeight = windowaspect / targetAspect;
 		float scalewidth = 1f / scaleHeight;
 

@@ -82,8 +82,7 @@ public class HUDFPS : MonoBehaviour
 		if(timeleft <= 0.0)
 		{
 			float fps = accum / frames;
-			string format = System.String.Format("{0:F2}", fps);
-			GetComponent<GUIText>().text = format;
+			GetComponent<GUIText>().text = System.String.Format("{0:F2}", fps);
 
 			//----------------
 			//Change color if FPS is low
