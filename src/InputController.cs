@@ -14,12 +14,6 @@ public class InputController : MonoBehaviour
 	Override button names at: Edit -> Project Settings -> Input
 	*/
 
-	public InputController ()
-	{
-	}
-
-
-
 	void Start ()
 	{
 
